@@ -13,6 +13,14 @@ namespace BririNo
     /// </summary>
     [DllImport("kernel32", EntryPoint = "GetShortPathNameA", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
     public static extern int GetShortPathName([MarshalAs(UnmanagedType.VBByRefStr)] ref string lpszLongPath, [MarshalAs(UnmanagedType.VBByRefStr)] ref string lpszShortPath, int cchBuffer);
+    public static void Main()
+    {
+      string[] args = GetCommandLineArgs();
+      if (Information.UBound((Array)args, 1) < 0)
+        TestParseCommandLineArgsMain();
+      foreach (string arg in args)
+        Console.WriteLine(arg + "\t" + GetShortName(arg));
+    }
     public static string[] GetCommandLineArgs()
     {
       string Command_Renamed = Interaction.Command();
@@ -91,7 +99,7 @@ namespace BririNo
       sTest = Strings.Split("X;Y", ";");
       command = "A;B;C";
       TestParseCommandLineArgs(ref command, ref sTest);
-      sTest = Strings.Split("", ";");
+      sTest = new string[0];
       command = "";
       TestParseCommandLineArgs(ref command, ref sTest);
       sTest = Strings.Split("A", ";");
@@ -125,7 +133,7 @@ namespace BririNo
     }
     public static void TestParseCommandLineArgs(ref string command_Renamed, ref string[] sTest)
     {
-      // Expected count. A list split from "" gives 0.
+      // Expected count. An empty list gives 0.
       int iTest = checked(Information.UBound(sTest, 1) - Information.LBound(sTest, 1) + 1);
       var args = ParseCommandLineArgs(ref command_Renamed);
       int lbound = Information.LBound((Array)args, 1);
@@ -178,6 +186,7 @@ namespace BririNo
           results2 = results2 + " " + i.ToString() + "=" + " #MISSING# " + sTest[i];
         }
       }
+      Console.WriteLine(Conversions.ToString(results) + Conversions.ToString(results2));
     }
     public static string GetShortName(string sLongFileName)
     {
