@@ -23,8 +23,8 @@ namespace BririNo
     }
     public static string[] GetCommandLineArgs()
     {
-      string Command_Renamed = Interaction.Command();
-      return ParseCommandLineArgs(ref Command_Renamed);
+      string command = Interaction.Command();
+      return ParseCommandLineArgs(ref command);
     }
     public static string[] ParseCommandLineArgs(ref string commands)
     {
@@ -131,16 +131,16 @@ namespace BririNo
       command = "A;\"B\" \"C\";D";
       TestParseCommandLineArgs(ref command, ref sTest);
     }
-    public static void TestParseCommandLineArgs(ref string command_Renamed, ref string[] sTest)
+    public static void TestParseCommandLineArgs(ref string command, ref string[] sTest)
     {
       // Expected count. An empty list gives 0.
       int iTest = checked(Information.UBound(sTest, 1) - Information.LBound(sTest, 1) + 1);
-      var args = ParseCommandLineArgs(ref command_Renamed);
+      var args = ParseCommandLineArgs(ref command);
       int lbound = Information.LBound((Array)args, 1);
       int uboundArg = Information.UBound((Array)args, 1);
       int nArg = checked(uboundArg - lbound + 1);
       object results = "Success: ";
-      object results2 = "IN=" + command_Renamed;
+      object results2 = "IN=" + command;
       if (checked(iTest - nArg) != 0)
       {
         results = "Failed: ";
@@ -192,13 +192,13 @@ namespace BririNo
     {
       // The API writes into this 255-character buffer in place, through the VBByRefStr
       // marshalling.
-      string sLongName = Strings.Space(255);
-      int iLen = Strings.Len(sLongName);
+      string sShortName = Strings.Space(255);
+      int iLen = Strings.Len(sShortName);
       int i = 0;
-      i = GetShortPathName(ref sLongFileName, ref sLongName, iLen);
+      i = GetShortPathName(ref sLongFileName, ref sShortName, iLen);
       // The API returns the number of characters written. A result of 0 on failure gives an empty
       // string.
-      return Strings.Left(sLongName, i);
+      return Strings.Left(sShortName, i);
     }
   }
 }
