@@ -63,10 +63,7 @@ namespace BririNo
             // Grows the result by this segment's piece count, on top of the nj entries already
             // kept. The first segment replaces the single starting slot.
             args = (string[])Utils.CopyArray((Array)args, new string[Convert.ToInt32(ObjectType.SubObj(ObjectType.AddObj(nj, vFinish), vStart)) + 1]);
-            object forStep, forLimit;
-            forStep = 1;
-            forLimit = vFinish;
-            for (object forIndex = vStart; Conversions.ToDouble(forStep) >= 0 ? Conversions.ToDouble(forIndex) <= Conversions.ToDouble(forLimit) : Conversions.ToDouble(forIndex) >= Conversions.ToDouble(forLimit); forIndex = Conversions.ToDouble(forIndex) + Conversions.ToDouble(forStep))
+            for (object forIndex = vStart; Conversions.ToDouble(forIndex) <= Conversions.ToDouble(vFinish); forIndex = Conversions.ToDouble(forIndex) + 1)
             {
               // Pieces that are empty or all spaces are dropped. For "\"A\" \"B\"" the quote split
               // gives "", "A", " ", "B", "", so only A and B are kept.
@@ -194,8 +191,7 @@ namespace BririNo
       // marshalling.
       string sShortName = Strings.Space(255);
       int iLen = Strings.Len(sShortName);
-      int i = 0;
-      i = GetShortPathName(ref sLongFileName, ref sShortName, iLen);
+      int i = GetShortPathName(ref sLongFileName, ref sShortName, iLen);
       // The API returns the number of characters written. A result of 0 on failure gives an empty
       // string.
       return Strings.Left(sShortName, i);
